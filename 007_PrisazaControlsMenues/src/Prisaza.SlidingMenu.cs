@@ -1079,13 +1079,4 @@ namespace Prisaza.Controls.Menues
 			#endregion
 		}
 	}
-
-	#region enums
-	internal enum BrowserEnum
-	{
-		Null,
-		Uplevel,
-		Downlevel
-	}
-	#endregion
 }

@@ -215,7 +215,7 @@ namespace Prisaza.Controls.Menues
 					fetched = CreateBindCtx(0, out bindCtx);
 
 					//The current process ID
-					Process CurrentProcess = Process.GetCurrentProcess();
+					System.Diagnostics.Process CurrentProcess = System.Diagnostics.Process.GetCurrentProcess();
 					string processID = CurrentProcess.Id.ToString();
 
 					for (int i = 0; i < numFetched; i++)
@@ -234,7 +234,7 @@ namespace Prisaza.Controls.Menues
 				}
 			}
 
-			return DTEObject;
+			return (_DTE) DTEObject;
 		}
 
 		/// <summary>
