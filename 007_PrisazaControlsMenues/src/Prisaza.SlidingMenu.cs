@@ -173,14 +173,14 @@ namespace Prisaza.Controls.Menues
 						{
 							_groupsSubmitted = ljk[0].Split(',');
 
-							int menuSeperatorCount = NumberOfCharacterInString(":", this.UniqueID);
-							int dotSeperatorCount = NumberOfCharacterInString(":", ljk[1]);
+							int menuSeperatorCount = NumberOfCharacterInString(IdSeparator.ToString(), this.UniqueID);
+							int dotSeperatorCount = NumberOfCharacterInString(IdSeparator.ToString(), ljk[1]);
 
-							if(ljk[1].IndexOf("wm_GH_" + this.UniqueID + ":") != -1 && dotSeperatorCount == menuSeperatorCount + 2)
+							if(ljk[1].IndexOf("wm_GH_" + this.UniqueID + IdSeparator) != -1 && dotSeperatorCount == menuSeperatorCount + 2)
 							{
 								for(int i = 0; i < _groupsSubmitted.Length; i++)
 								{
-									if(_groupsSubmitted[i].IndexOf("wm_GH_" + this.UniqueID + ":") != -1)
+									if(_groupsSubmitted[i].IndexOf("wm_GH_" + this.UniqueID + IdSeparator) != -1)
 									{
 										_groupsSubmitted[i] = ljk[1];
 									}
@@ -195,11 +195,11 @@ namespace Prisaza.Controls.Menues
 				}
 				if(_groupsSubmitted != null)
 				{
-					int groupIdLength = NumberOfCharacterInString(":", groupId);
+					int groupIdLength = NumberOfCharacterInString(IdSeparator.ToString(), groupId);
 
 					for(int i = 0; i < _groupsSubmitted.Length; i++)
 					{
-						int substringLength = NumberOfCharacterInString(":", _groupsSubmitted[i]);
+						int substringLength = NumberOfCharacterInString(IdSeparator.ToString(), _groupsSubmitted[i]);
 
 						if(_groupsSubmitted[i].IndexOf(groupId) != -1 && groupIdLength == substringLength)
 						{
@@ -216,11 +216,11 @@ namespace Prisaza.Controls.Menues
             int intCount = 0;
             int n = 0;
             string str2 = "" + pstrStringToEvaluate;
-            while ((str2.IndexOf(":") != -1) && (n < 500))
+            while ((str2.IndexOf(pstrCharacterToCount) != -1) && (n < 500))
             {
                 n++;
                 intCount++;
-                str2 = str2.Substring(str2.IndexOf(":") + 1);
+                str2 = str2.Substring(str2.IndexOf(pstrCharacterToCount) + 1);
             }
             return intCount;
         }
@@ -271,11 +271,11 @@ namespace Prisaza.Controls.Menues
 			base.Dispose();
 		}
 
-        // Forwards DataBound's GroupDataBound to subscribers of this control. The delegate field
-        // is null when nobody has subscribed.
+        // Forwards DataBound's GroupDataBound to subscribers of this control, if any.
         public void SlidingMenu_GroupDataBound(object sender, SlidingMenuGroupEventArgs e)
         {
-            SlidingMenu_GroupDataBound_Delegate(sender, e);
+            if (SlidingMenu_GroupDataBound_Delegate != null)
+                SlidingMenu_GroupDataBound_Delegate(sender, e);
         }
 		#region Properties
 
@@ -755,11 +755,11 @@ namespace Prisaza.Controls.Menues
             string grpHeaderFontCtrl = "color:white;font-family:verdana;font-size:12px";
             string grpHeaderTblHeight = "16px";
 
-            // The ids start with ':', so appending them to this UniqueID yields header and canvas
-            // ids in the same colon-separated form as real groups.
-            string __id = ":_wm0";
-            string header__id = __id + ":_wm0";
-            string canvas__id = __id + ":_wm1";
+            // The ids start with the IdSeparator, so appending them to this UniqueID yields header
+            // and canvas ids in the same separated form as real groups.
+            string __id = IdSeparator + "_wm0";
+            string header__id = __id + IdSeparator + "_wm0";
+            string canvas__id = __id + IdSeparator + "_wm1";
 
             //GroupTemplate 
             AddManualGroup nagGroup = new AddManualGroup();
@@ -1011,17 +1011,17 @@ namespace Prisaza.Controls.Menues
             #endregion
 
             // Expects wm_3_submitFields in the posted form. An entry is taken when it contains "_"
-            // plus this UniqueID plus ":" and has two more colons than the UniqueID, which means
-            // it is a header id of this menu. The last such entry wins.
+            // plus this UniqueID plus the IdSeparator and has two more separators than the UniqueID,
+            // which means it is a header id of this menu. The last such entry wins.
             if (Browser == BrowserEnum.Uplevel && SlidingMenuStyles.RememberOpenGroup == "true" && Page.IsPostBack)
             {
                 string[] fys = HttpContext.Current.Request.Form["wm_3_submitFields"].Split(',');
-                int menuSeperatorCount = NumberOfCharacterInString(":", this.UniqueID);
+                int menuSeperatorCount = NumberOfCharacterInString(IdSeparator.ToString(), this.UniqueID);
 
                 for (int i = 0; i < fys.Length; i++)
                 {
-                    int strSeperatorCount = NumberOfCharacterInString(":", fys[i]);
-                    if (fys[i].IndexOf("_" + this.UniqueID + ":") != -1 && strSeperatorCount == menuSeperatorCount + 2)
+                    int strSeperatorCount = NumberOfCharacterInString(IdSeparator.ToString(), fys[i]);
+                    if (fys[i].IndexOf("_" + this.UniqueID + IdSeparator) != -1 && strSeperatorCount == menuSeperatorCount + 2)
                     {
                         GroupToOpen = fys[i];
                     }
