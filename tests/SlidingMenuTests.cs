@@ -34,6 +34,7 @@ public class SlidingMenuTests
             "#eeeeee;border-style:solid;border-width:1;border-color:#3366cc", "#eeeeee;border-style:solid;border-width:1;border-color:#3366cc" },
             Values(page, "id=\"wm_GH_Menu1[^>]*background:([^;]*;[^;]*;[^;]*;[^;]*)"));
         Assert.Equal("wm_GH_Menu1$ctl01$ctl00", GroupsToOpen(page)[0]);
+        Assert.Contains("valign=\"middle\"><i>Header3</i>", page);
     }
 
     [Fact]

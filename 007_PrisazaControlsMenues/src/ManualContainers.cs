@@ -11,7 +11,8 @@ namespace Prisaza.Controls.Menues
 	/// </summary>
 	[
 	ToolboxItem(false),
-	ParseChildren(false)
+	ParseChildren(false),
+	ControlBuilder(typeof(ManualHeaderBuilder))
 	]
 	public class ManualHeader : System.Web.UI.Control, INamingContainer
 	{

@@ -27,7 +27,9 @@
 		<GroupHeaderStyle OpenThisGroupAtStartup="true" />
 		<GroupHeader>Header2</GroupHeader><GroupCanvas>Canvas2</GroupCanvas>
 	</AddManualGroup>
-	<AddManualGroup><GroupHeader>Header3</GroupHeader><GroupCanvas>Canvas3</GroupCanvas></AddManualGroup>
+	<AddManualGroup><GroupHeader>
+		<i>Header3</i>
+	</GroupHeader><GroupCanvas>Canvas3</GroupCanvas></AddManualGroup>
 </wm:SlidingMenu>
 <wm:SlidingMenu id="Menu3" runat="server">
 	<AddManualGroup><GroupHeader>Alone</GroupHeader><GroupCanvas>Lonely canvas</GroupCanvas></AddManualGroup>
