@@ -45,8 +45,10 @@ public class SiteHost : IDisposable
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            try { new TcpListener(IPAddress.Loopback, port + 1).Start(); }
+            var next = new TcpListener(IPAddress.Loopback, port + 1);
+            try { next.Start(); }
             catch (SocketException) { continue; }
+            next.Stop();
             return port;
         }
     }
