@@ -14,9 +14,11 @@ public class SlidingMenuTests
         this.site = site;
     }
 
+    // Each match's captured groups, joined by a space.
     static string[] Values(string page, string pattern)
     {
-        return Regex.Matches(page, pattern).Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+        return Regex.Matches(page, pattern).Cast<Match>()
+            .Select(m => string.Join(" ", m.Groups.Cast<Group>().Skip(1).Select(g => g.Value))).ToArray();
     }
 
     static string[] GroupsToOpen(string page)
@@ -72,7 +74,7 @@ public class SlidingMenuTests
     {
         string page = site.Get("TwoMenus.aspx", true);
         string headers = "id=\"wm_GH_(Menu2\\$ctl00\\$[^\"]*)\"[^>]*>(?:<[^>]*>)*([^<]*)";
-        string[] bound = Regex.Matches(page, headers).Cast<Match>().Select(m => m.Groups[1].Value + " " + m.Groups[2].Value).ToArray();
+        string[] bound = Values(page, headers);
         Assert.Equal(new[] { "Menu2$ctl00$ctl00 Products", "Menu2$ctl00$ctl02 Services", "Menu2$ctl00$ctl04 Contact" }, bound);
         Assert.Contains("All about Products.", page);
         Assert.Contains("<span id=\"Raised\">0=Products;1=Services;2=Contact;</span>", page);
@@ -80,7 +82,7 @@ public class SlidingMenuTests
         Assert.Contains("All about Contact.", site.Get("TwoMenus.aspx?plain=1", true));
 
         string postBack = site.PostBack("TwoMenus.aspx", true, page, "");
-        Assert.Equal(bound, Regex.Matches(postBack, headers).Cast<Match>().Select(m => m.Groups[1].Value + " " + m.Groups[2].Value).ToArray());
+        Assert.Equal(bound, Values(postBack, headers));
     }
 
     [Fact]
