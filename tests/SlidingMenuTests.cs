@@ -37,6 +37,7 @@ public class SlidingMenuTests
             Values(page, "id=\"wm_GH_Menu1[^>]*background:([^;]*;[^;]*;[^;]*;[^;]*)"));
         Assert.Equal("wm_GH_Menu1$ctl01$ctl00", GroupsToOpen(page)[0]);
         Assert.Contains("valign=\"middle\"><i>Header3</i>", page);
+        Assert.Equal(Values(page, "id=\"wm_GH_([^\"]*)\""), Values(site.Get("Manual.aspx?bind=1", true), "id=\"wm_GH_([^\"]*)\""));
     }
 
     [Fact]
@@ -83,6 +84,10 @@ public class SlidingMenuTests
 
         string postBack = site.PostBack("TwoMenus.aspx", true, page, "");
         Assert.Equal(bound, Values(postBack, headers));
+
+        // A block that is never bound, or bound to no items, renders a menu without groups.
+        foreach (string query in new[] { "unbound=1", "empty=1" })
+            Assert.Empty(Values(site.Get("TwoMenus.aspx?" + query, true), "id=\"wm_G_(Menu2[^\"]*)\""));
     }
 
     [Fact]

@@ -223,11 +223,11 @@ namespace Prisaza.Controls.Menues
 			}
 			else  
 			{
-				// the case where useDataSource == false happens only after postback
+				// the case where useDataSource == false happens after postback, or when the block is never bound
 				// we need to be able to reconstitute the state of the control
 				// so that it can handle the posted back-event
-				// Hence the ViewState for _itemCount
-				initialItemCount = (int)ViewState["_itemCount"];
+				// Hence the ViewState for _itemCount; a block never bound has no count and no groups.
+				initialItemCount = ViewState["_itemCount"] == null ? 0 : (int)ViewState["_itemCount"];
 				// Yields null items, so template bindings to data must not run here; only the
 				// control tree is rebuilt so posted events and state map back.
 				dataSource = new DummyDataSource(initialItemCount);
@@ -273,7 +273,7 @@ namespace Prisaza.Controls.Menues
 				// pairs.
 				ViewState["_itemCount"] = index;
 			}
-			this.GroupCount = (int)ViewState["_itemCount"];
+			this.GroupCount = index;
 
 			// populate the group collection of the parent menu
 			((SlidingMenu)this.Parent).PopulateSlidingMenuGroupCollection();

@@ -412,8 +412,12 @@ namespace Prisaza.Controls.Menues
 			EnsureChildControls();
 			// Always call the base class method.
 			base.OnDataBinding(e);
-			DataBounds.DataSource = DataSource;
-			DataBounds.DataBind();
+			// A menu of manual groups alone has no DataBound block to hand the data to.
+			if(DataBounds != null)
+			{
+				DataBounds.DataSource = DataSource;
+				DataBounds.DataBind();
+			}
 		}
 
         internal void PopulateSlidingMenuGroupCollection()
@@ -983,7 +987,9 @@ namespace Prisaza.Controls.Menues
                                     tgContDynamic = (HeaderTemplateContainer)cd;
                                 }
                             }
-                            GroupToOpen = "wm_GH_" + tgContDynamic.UniqueID;
+                            // A block without groups leaves GroupToOpen unset.
+                            if (tgContDynamic != null)
+                                GroupToOpen = "wm_GH_" + tgContDynamic.UniqueID;
                         }
                     }
                 }

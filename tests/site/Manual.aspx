@@ -6,6 +6,7 @@
 		try { Before.Text = Menu1.Groups.Count.ToString(); }
 		catch (Exception error) { Before.Text = error.Message; }
 		if (Request.QueryString["open"] != null) Menu1.GroupToOpen = Request.QueryString["open"];
+		if (Request.QueryString["bind"] != null) DataBind();
 	}
 
 	void Page_PreRenderComplete(object sender, EventArgs e)

@@ -9,9 +9,9 @@
 			Menu2.SlidingMenuStyles.RememberOpenGroup = "false";
 		}
 		if (Request.QueryString["plain"] == null) Menu2.GroupDataBound += Bound;
-		if (!IsPostBack)
+		if (!IsPostBack && Request.QueryString["unbound"] == null)
 		{
-			Menu2.DataSource = new string[] { "Products", "Services", "Contact" };
+			Menu2.DataSource = Request.QueryString["empty"] != null ? new string[0] : new string[] { "Products", "Services", "Contact" };
 			Menu2.DataBind();
 		}
 	}
