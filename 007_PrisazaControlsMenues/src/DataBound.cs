@@ -114,9 +114,9 @@ namespace Prisaza.Controls.Menues
 						if( ((HeaderTemplateContainer)group).GroupHeaderStyles.OpenThisGroupAtStartup == true )
 							selectedByUsere = group.UniqueID;
 						
-						//if RememberOpenGroup==true override local- and global settings
+						//unless RememberOpenGroup=="false" override local- and global settings
 						//with the value found in the hidden field 
-						if(((SlidingMenu)this.Parent).SlidingMenuStyles.RememberOpenGroup=="true" &&
+						if(((SlidingMenu)this.Parent).SlidingMenuStyles.RememberOpenGroup!="false" &&
 							((SlidingMenu)this.Parent).GroupSubmitted(group.UniqueID) )
 						{
 							//cache whats been put into the local method

@@ -1019,7 +1019,7 @@ namespace Prisaza.Controls.Menues
             // Expects wm_3_submitFields in the posted form. An entry is taken when it contains "_"
             // plus this UniqueID plus the IdSeparator and has two more separators than the UniqueID,
             // which means it is a header id of this menu. The last such entry wins.
-            if (Browser == BrowserEnum.Uplevel && SlidingMenuStyles.RememberOpenGroup == "true" && Page.IsPostBack)
+            if (Browser == BrowserEnum.Uplevel && SlidingMenuStyles.RememberOpenGroup != "false" && Page.IsPostBack)
             {
                 string[] fys = HttpContext.Current.Request.Form["wm_3_submitFields"].Split(',');
                 int menuSeperatorCount = NumberOfCharacterInString(IdSeparator.ToString(), this.UniqueID);
