@@ -221,10 +221,8 @@ namespace Prisaza.Controls.Menues
 					for (int i = 0; i < numFetched; i++)
 					{
 						monikers[i].GetDisplayName(bindCtx, null, out name);
-						// The process id is matched as a substring of the display name, so any
-						// name that merely contains those digits also matches; the last match
-						// found wins.
-						if ((name.IndexOf("VisualStudio.DTE") != -1) && (name.IndexOf(processID) != -1))
+						// The display name ends with ":" and the id of the process that registered it.
+						if ((name.IndexOf("VisualStudio.DTE") != -1) && name.EndsWith(":" + processID))
 						{
 							object objref;
 							runningObjectTable.GetObject(monikers[i], out objref);
@@ -270,7 +268,7 @@ namespace Prisaza.Controls.Menues
 			{
 				containerType = ContainerTypeEnum.Page;
 			}
-			else if (docName.Length > 6 && docName.Substring(docName.Length - 5, 5) == ".ascx")
+			else if (docName.Length > 5 && docName.Substring(docName.Length - 5, 5) == ".ascx")
 			{
 				containerType = ContainerTypeEnum.UserControl;
 			}
