@@ -9,9 +9,9 @@ site=$(cd "${1:-$root/example}" && pwd)
 port=${2:-8080}
 fcgi_port=$((port + 1))
 
-dotnet build "$root/007_PrisazaControlsMenues/Prisaza.SlidingMenu.csproj" -nologo -v q -clp:NoSummary >&2
+dotnet build "$root/Prisaza.Controls.Menues/Prisaza.SlidingMenu.csproj" -nologo -v q -clp:NoSummary >&2
 mkdir -p "$site/bin"
-cp "$root"/007_PrisazaControlsMenues/bin/Debug/net48/*.dll "$site/bin/"
+cp "$root"/Prisaza.Controls.Menues/bin/Debug/net48/*.dll "$site/bin/"
 
 scratch=$(mktemp -d)
 chmod 755 "$scratch"
