@@ -25,11 +25,11 @@ namespace JalviRa
 				string programFilesPath = (string)rkroot.GetValue("programFilesFolder");
 				// Values are joined without separators, so the stored programFilesFolder must end
 				// with a backslash. Only the 1033 language folder is targeted.
-				string vsNET2003BasePath = programFilesPath + "Microsoft Visual Studio .NET" + @"\Common7\IDE\HTML\XMLLinks\1033\";
-				string vsNET2005BasePath = programFilesPath + "Microsoft Visual Studio .NET 2003" + @"\Common7\IDE\HTML\XMLLinks\1033\";
+				string vsNETBasePath = programFilesPath + "Microsoft Visual Studio .NET" + @"\Common7\IDE\HTML\XMLLinks\1033\";
+				string vsNET2003BasePath = programFilesPath + "Microsoft Visual Studio .NET 2003" + @"\Common7\IDE\HTML\XMLLinks\1033\";
 
 				//check if vs.Net 2003 is installed
-				if (Directory.Exists(vsNET2005BasePath))
+				if (Directory.Exists(vsNET2003BasePath))
 				{
 					// If systemFolder is missing, the null joins as an empty string and the path
 					// becomes relative to the working directory.
@@ -42,7 +42,7 @@ namespace JalviRa
 						
 						if (File.Exists(sourceFile))
 						{
-							string destinationFile = vsNET2005BasePath + "wm_slidingmenu_dynamichelp.xml";
+							string destinationFile = vsNET2003BasePath + "wm_slidingmenu_dynamichelp.xml";
 
 							// Overwrite is allowed so rerunning replaces an earlier copy.
 							File.Copy(sourceFile, destinationFile, true);
@@ -51,7 +51,7 @@ namespace JalviRa
 					}
 
 				}
-				else if (Directory.Exists(vsNET2003BasePath))
+				else if (Directory.Exists(vsNETBasePath))
 				{
 					string sourceBasePath =  (string)rkroot.GetValue("systemFolder")  + @"Syvivik\";
 
@@ -62,7 +62,7 @@ namespace JalviRa
 
 						if (File.Exists(sourceFile))
 						{
-							string destinationFile = vsNET2003BasePath + "wm_slidingmenu_dynamichelp.xml";
+							string destinationFile = vsNETBasePath + "wm_slidingmenu_dynamichelp.xml";
 
 							File.Copy(sourceFile, destinationFile, true);
 
