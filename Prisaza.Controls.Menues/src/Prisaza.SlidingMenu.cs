@@ -168,21 +168,21 @@ namespace Prisaza.Controls.Menues
 					string sub = HttpContext.Current.Request.Form["wm_3_submitFields"];
 					if(sub != null)
 					{
-						string[] ljk = sub.Split('.');
-						if(ljk.Length == 2)
+						string[] parts = sub.Split('.');
+						if(parts.Length == 2)
 						{
-							_groupsSubmitted = ljk[0].Split(',');
+							_groupsSubmitted = parts[0].Split(',');
 
 							int menuSeperatorCount = NumberOfCharacterInString(IdSeparator.ToString(), this.UniqueID);
-							int dotSeperatorCount = NumberOfCharacterInString(IdSeparator.ToString(), ljk[1]);
+							int dotSeperatorCount = NumberOfCharacterInString(IdSeparator.ToString(), parts[1]);
 
-							if(ljk[1].IndexOf("wm_GH_" + this.UniqueID + IdSeparator) != -1 && dotSeperatorCount == menuSeperatorCount + 2)
+							if(parts[1].IndexOf("wm_GH_" + this.UniqueID + IdSeparator) != -1 && dotSeperatorCount == menuSeperatorCount + 2)
 							{
 								for(int i = 0; i < _groupsSubmitted.Length; i++)
 								{
 									if(_groupsSubmitted[i].IndexOf("wm_GH_" + this.UniqueID + IdSeparator) != -1)
 									{
-										_groupsSubmitted[i] = ljk[1];
+										_groupsSubmitted[i] = parts[1];
 									}
 								}
 							}
@@ -466,10 +466,10 @@ namespace Prisaza.Controls.Menues
 		{
 			base.OnPreRender (e);
 			
-			string d;
-			string c;
-			string s;
-			string b;
+			string slideDelay;
+			string slideSmootheness;
+			string rememberOpenGroup;
+			string borderWidth;
 
 			#region render uplevel postback handling
 			
@@ -482,24 +482,24 @@ namespace Prisaza.Controls.Menues
 
 				#region preset rememberOpenGroup
 
-				d = "5";
-				c = "10";
-				s = "true";
+				slideDelay = "5";
+				slideSmootheness = "10";
+				rememberOpenGroup = "true";
 
 				if(SlidingMenuStyles.SlideDelay != null)
 				{
-					d = SlidingMenuStyles.SlideDelay.ToString();
+					slideDelay = SlidingMenuStyles.SlideDelay.ToString();
 				}
 			
 				if(SlidingMenuStyles.SlideSmootheness != null)
 				{
-					c = SlidingMenuStyles.SlideSmootheness.ToString();
+					slideSmootheness = SlidingMenuStyles.SlideSmootheness.ToString();
 				}
 
 				// Only the exact string "false" turns remembering off.
 				if(SlidingMenuStyles.RememberOpenGroup == "false")
 				{
-					s =  "false";
+					rememberOpenGroup =  "false";
 				}
 			
 				#endregion
@@ -509,7 +509,7 @@ namespace Prisaza.Controls.Menues
 					SlidingMenuStyles.BorderWidth = 1 ;
 				}
 
-				b = SlidingMenuStyles.BorderWidth.ToString();
+				borderWidth = SlidingMenuStyles.BorderWidth.ToString();
 			
 				#endregion
 				
@@ -542,10 +542,10 @@ namespace Prisaza.Controls.Menues
 						Assembly myAssembly = Assembly.GetExecutingAssembly();
 						string scriptURL = "Prisaza.Controls.Menues.ClientAPI.js" ;
 						Stream myStream = myAssembly.GetManifestResourceStream(scriptURL);
-						StreamReader skribo = new StreamReader(myStream);
-						skribo.BaseStream.Seek(0, SeekOrigin.Begin);
+						StreamReader reader = new StreamReader(myStream);
+						reader.BaseStream.Seek(0, SeekOrigin.Begin);
 			
-						string riwo;
+						string line;
 						bool runWrite = false;
 
 						if(SlidingMenuStyles.ClientAPIInclude == "ExpandedWithDevelopmentInfo")
@@ -553,23 +553,23 @@ namespace Prisaza.Controls.Menues
 							// Lines holding a marker are dropped. For lines with "##DEBUG##", only
 							// the text after the marker is kept, and " //DEBUG info" is appended.
 							string prevExpression = " //DEBUG info";
-							while (skribo.Peek() > -1) 
+							while (reader.Peek() > -1) 
 							{
-								riwo = skribo.ReadLine();
-								int StartDEBUG = riwo.IndexOf("##STARTDEBUG##");
+								line = reader.ReadLine();
+								int StartDEBUG = line.IndexOf("##STARTDEBUG##");
 								if(StartDEBUG <= -1)
 								{
-									int EndDEBUG = riwo.IndexOf("##ENDDEBUG##");
+									int EndDEBUG = line.IndexOf("##ENDDEBUG##");
 									if(EndDEBUG <= -1)
 									{
-										int debugOn = riwo.IndexOf("##DEBUG##");
+										int debugOn = line.IndexOf("##DEBUG##");
 										if(debugOn > -1)
 										{
-											riwo = riwo.Substring(debugOn + "##DEBUG##".Length);
-											riwo += prevExpression;
+											line = line.Substring(debugOn + "##DEBUG##".Length);
+											line += prevExpression;
 										}
-										riwo += "\r\n";
-										scriptWriter.Append(riwo);
+										line += "\r\n";
+										scriptWriter.Append(line);
 									}
 								}
 							}
@@ -578,30 +578,30 @@ namespace Prisaza.Controls.Menues
 						{
 							bool multiComment = false;
 							bool debuggingHolder = false;
-							while (skribo.Peek() > -1) 
+							while (reader.Peek() > -1) 
 							{
 								runWrite = true;
-								riwo = skribo.ReadLine();
-								int multiComment1 = riwo.IndexOf("/*");
+								line = reader.ReadLine();
+								int multiComment1 = line.IndexOf("/*");
 								if(multiComment1 > -1) { multiComment = true;}
-								int multiComment2 = riwo.IndexOf("*/");
+								int multiComment2 = line.IndexOf("*/");
 								if(multiComment2 > -1) { multiComment = false; runWrite = false;}
 
 								#region DEBUG check
 								
 								if(!multiComment)
 								{
-									int StartDEBUG = riwo.IndexOf("##STARTDEBUG##");
+									int StartDEBUG = line.IndexOf("##STARTDEBUG##");
 									if(StartDEBUG > -1){ debuggingHolder = true;}
-									int EndDEBUG = riwo.IndexOf("##ENDDEBUG##");
+									int EndDEBUG = line.IndexOf("##ENDDEBUG##");
 									if(EndDEBUG > -1){ debuggingHolder = false; runWrite = false;}
 									if(!debuggingHolder)
 									{
 
 										#endregion
 
-										int comment = riwo.IndexOf("//");
-										int debugOn = riwo.IndexOf("##DEBUG##");
+										int comment = line.IndexOf("//");
+										int debugOn = line.IndexOf("##DEBUG##");
 										string testingempty = "";
 
 										if(debugOn > -1) 
@@ -610,19 +610,19 @@ namespace Prisaza.Controls.Menues
 										}
 										else if(comment > -1) 
 										{ 
-											riwo = riwo.Remove(comment, riwo.Length - comment);
-											testingempty = riwo.Replace("\t","").Replace(" ","");
+											line = line.Remove(comment, line.Length - comment);
+											testingempty = line.Replace("\t","").Replace(" ","");
 											if(testingempty.Length == 0){runWrite = false;}
 										}
 										else
 										{
-											testingempty = riwo.Replace("\t","").Replace(" ","");
+											testingempty = line.Replace("\t","").Replace(" ","");
 											if(testingempty.Length == 0){runWrite = false;}
 										}
 										if(runWrite)
 										{
-											riwo += "\r\n"; 
-											scriptWriter.Append(riwo);
+											line += "\r\n"; 
+											scriptWriter.Append(line);
 										}
 									}
 								}
@@ -635,35 +635,35 @@ namespace Prisaza.Controls.Menues
 							// statements explicitly.
 							bool multiComment = false;
 							bool debuggingHolder = false;
-							while (skribo.Peek() > -1) 
+							while (reader.Peek() > -1) 
 							{
 								// Write out the text.
 								runWrite = true;
-								riwo = skribo.ReadLine();
-								int multiComment1 = riwo.IndexOf("/*");
+								line = reader.ReadLine();
+								int multiComment1 = line.IndexOf("/*");
 								if(multiComment1 > -1) { multiComment = true;}
-								int multiComment2 = riwo.IndexOf("*/");
+								int multiComment2 = line.IndexOf("*/");
 								if(multiComment2 > -1) { multiComment = false; runWrite = false;}
 
 								#region DEBUG check
 								
 								if(!multiComment)
 								{
-									int StartDEBUG = riwo.IndexOf("##STARTDEBUG##");
+									int StartDEBUG = line.IndexOf("##STARTDEBUG##");
 									if(StartDEBUG > -1){ debuggingHolder = true;}
-									int EndDEBUG = riwo.IndexOf("##ENDDEBUG##");
+									int EndDEBUG = line.IndexOf("##ENDDEBUG##");
 									if(EndDEBUG > -1){ debuggingHolder = false; runWrite = false;}
 									if(!debuggingHolder)
 									{
 										#endregion					
 
-										int comment = riwo.IndexOf("//");
-										int debugOn = riwo.IndexOf("##DEBUG##");
-										if(comment > -1){ riwo = riwo.Remove(comment, riwo.Length - comment);}
+										int comment = line.IndexOf("//");
+										int debugOn = line.IndexOf("##DEBUG##");
+										if(comment > -1){ line = line.Remove(comment, line.Length - comment);}
 										if(debugOn > -1){ runWrite = false;}
 										if(runWrite)
 										{
-											scriptWriter.Append(riwo); 
+											scriptWriter.Append(line); 
 										}
 									}
 								}
@@ -671,7 +671,7 @@ namespace Prisaza.Controls.Menues
 							scriptWriter.Replace("\t","");
 						}
 
-						skribo.Close();
+						reader.Close();
 						myStream.Close();
 
 						// These markers let the embedded script keep "//" and line breaks that the
@@ -685,18 +685,18 @@ namespace Prisaza.Controls.Menues
 
 				#endregion
 
-				string workingScript2 = ClientScript.GetWorkingScriptShared();
+				string workingScriptShared = ClientScript.GetWorkingScriptShared();
 				// Array declarations add one element per menu on the page. The client script
 				// therefore looks up each menu's settings by its position in wm_3_n_GCs.
 				Page.RegisterArrayDeclaration("wm_3_isSliding", "false");
 				Page.RegisterArrayDeclaration("wm_3_timer", "null");
-				Page.RegisterArrayDeclaration("wm_3_GCBorderWidth", "\"" + b + "\"");
-				Page.RegisterArrayDeclaration("wm_3_slideDelay", "\"" +  d + "\"");
-				Page.RegisterArrayDeclaration("wm_3_slideSmootheness", "\"" +  c + "\"");
+				Page.RegisterArrayDeclaration("wm_3_GCBorderWidth", "\"" + borderWidth + "\"");
+				Page.RegisterArrayDeclaration("wm_3_slideDelay", "\"" +  slideDelay + "\"");
+				Page.RegisterArrayDeclaration("wm_3_slideSmootheness", "\"" +  slideSmootheness + "\"");
 				Page.RegisterArrayDeclaration("wm_3_n_GCs", "\"" + UniqueID + "\"");
 
-				Page.RegisterClientScriptBlock("wm_3_workingScriptShared", workingScript2);
-				Page.RegisterArrayDeclaration("wm_3_rememberOpenGroup", s);
+				Page.RegisterClientScriptBlock("wm_3_workingScriptShared", workingScriptShared);
+				Page.RegisterArrayDeclaration("wm_3_rememberOpenGroup", rememberOpenGroup);
 				
 				#endregion
 			}
@@ -761,18 +761,18 @@ namespace Prisaza.Controls.Menues
 
             // The ids start with the IdSeparator, so appending them to this UniqueID yields header
             // and canvas ids in the same separated form as real groups.
-            string __id = IdSeparator + "_wm0";
-            string header__id = __id + IdSeparator + "_wm0";
-            string canvas__id = __id + IdSeparator + "_wm1";
+            string groupId = IdSeparator + "_wm0";
+            string headerId = groupId + IdSeparator + "_wm0";
+            string canvasId = groupId + IdSeparator + "_wm1";
 
             //GroupTemplate 
             AddManualGroup nagGroup = new AddManualGroup();
-            nagGroup.ID = __id;
+            nagGroup.ID = groupId;
             nagGroup.GroupHeader = new ManualHeader();
-            nagGroup.GroupHeader.ID = this.UniqueID + header__id;
+            nagGroup.GroupHeader.ID = this.UniqueID + headerId;
             
             nagGroup.GroupCanvas = new ManualCanvas();
-            nagGroup.GroupCanvas.ID = this.UniqueID + canvas__id;
+            nagGroup.GroupCanvas.ID = this.UniqueID + canvasId;
 
 
 
@@ -807,19 +807,19 @@ namespace Prisaza.Controls.Menues
             nagGroup.GroupHeader.Controls.Add(lbl);
 
             //GroupCanvasStyles
-            string _Scrollbar3dlightColor = "white";
-            string _ScrollbarColors = "#3366cc";
+            string scrollbarArrowColor = "white";
+            string scrollbarColors = "#3366cc";
 
             nagGroup.GroupCanvasStyles.BackgroundColor = "#3366cc";
             nagGroup.GroupCanvasStyles.HorisontalScrollbar = "auto";
-            nagGroup.GroupCanvasStyles.Scrollbar3dlightColor = _ScrollbarColors;
-            nagGroup.GroupCanvasStyles.ScrollbarArrowColor = _Scrollbar3dlightColor;
-            nagGroup.GroupCanvasStyles.ScrollbarBaseColor = _ScrollbarColors;
-            nagGroup.GroupCanvasStyles.ScrollbarDarkshadowColor = _ScrollbarColors;
-            nagGroup.GroupCanvasStyles.ScrollbarFaceColor = _ScrollbarColors;
-            nagGroup.GroupCanvasStyles.ScrollbarHighlightColor = _ScrollbarColors;
-            nagGroup.GroupCanvasStyles.ScrollbarShadowColor = _ScrollbarColors;
-            nagGroup.GroupCanvasStyles.ScrollbarTrackColor = _ScrollbarColors;
+            nagGroup.GroupCanvasStyles.Scrollbar3dlightColor = scrollbarColors;
+            nagGroup.GroupCanvasStyles.ScrollbarArrowColor = scrollbarArrowColor;
+            nagGroup.GroupCanvasStyles.ScrollbarBaseColor = scrollbarColors;
+            nagGroup.GroupCanvasStyles.ScrollbarDarkshadowColor = scrollbarColors;
+            nagGroup.GroupCanvasStyles.ScrollbarFaceColor = scrollbarColors;
+            nagGroup.GroupCanvasStyles.ScrollbarHighlightColor = scrollbarColors;
+            nagGroup.GroupCanvasStyles.ScrollbarShadowColor = scrollbarColors;
+            nagGroup.GroupCanvasStyles.ScrollbarTrackColor = scrollbarColors;
             //GroupCanvas
 
             System.Web.UI.WebControls.Label lblVersion = new Label();
@@ -1021,15 +1021,15 @@ namespace Prisaza.Controls.Menues
             // which means it is a header id of this menu. The last such entry wins.
             if (Browser == BrowserEnum.Uplevel && SlidingMenuStyles.RememberOpenGroup != "false" && Page.IsPostBack)
             {
-                string[] fys = HttpContext.Current.Request.Form["wm_3_submitFields"].Split(',');
+                string[] submitFields = HttpContext.Current.Request.Form["wm_3_submitFields"].Split(',');
                 int menuSeperatorCount = NumberOfCharacterInString(IdSeparator.ToString(), this.UniqueID);
 
-                for (int i = 0; i < fys.Length; i++)
+                for (int i = 0; i < submitFields.Length; i++)
                 {
-                    int strSeperatorCount = NumberOfCharacterInString(IdSeparator.ToString(), fys[i]);
-                    if (fys[i].IndexOf("_" + this.UniqueID + IdSeparator) != -1 && strSeperatorCount == menuSeperatorCount + 2)
+                    int strSeperatorCount = NumberOfCharacterInString(IdSeparator.ToString(), submitFields[i]);
+                    if (submitFields[i].IndexOf("_" + this.UniqueID + IdSeparator) != -1 && strSeperatorCount == menuSeperatorCount + 2)
                     {
-                        GroupToOpen = fys[i];
+                        GroupToOpen = submitFields[i];
                     }
                 }
             }
