@@ -22,15 +22,15 @@ namespace Prisaza.Controls.Menues
 			// strings, which is why the scripts spell it "##comment##".
 			bool bNeedDebuging = false;
 			//i want to rip away all the '//' comments
-			System.Reflection.Assembly thisExe;
-			thisExe = System.Reflection.Assembly.GetExecutingAssembly();
-			if( thisExe != null )
+			System.Reflection.Assembly thisAssembly;
+			thisAssembly = System.Reflection.Assembly.GetExecutingAssembly();
+			if( thisAssembly != null )
 			{
-				const string file = "Prisaza.Controls.Menues.ClientWorkingScriptShared.js";
-				const string file2 = "Prisaza.Controls.Menues.ClientStartupScript.js";
-				const string file3 = "Prisaza.Controls.Menues.ClientWMGlobalScript.js";
-				const string file4 = "Prisaza.Controls.Menues.ClientScriptDownlevelShared.js";
-				System.IO.Stream textStream = thisExe.GetManifestResourceStream(file);
+				const string workingScriptSharedResource = "Prisaza.Controls.Menues.ClientWorkingScriptShared.js";
+				const string startupScriptResource = "Prisaza.Controls.Menues.ClientStartupScript.js";
+				const string wmGlobalScriptResource = "Prisaza.Controls.Menues.ClientWMGlobalScript.js";
+				const string downlevelSharedResource = "Prisaza.Controls.Menues.ClientScriptDownlevelShared.js";
+				System.IO.Stream textStream = thisAssembly.GetManifestResourceStream(workingScriptSharedResource);
 				StreamReader reader = new StreamReader(textStream);
 				// A missing resource name gives a null stream, and the StreamReader constructor
 				// then throws, failing the type initializer.
@@ -59,7 +59,7 @@ namespace Prisaza.Controls.Menues
 				reader.Close();
 				textStream.Close();
 
-				System.IO.Stream textStream2 = thisExe.GetManifestResourceStream(file2);
+				System.IO.Stream textStream2 = thisAssembly.GetManifestResourceStream(startupScriptResource);
 				StreamReader reader2 = new StreamReader(textStream2);
 				reader2.BaseStream.Seek(0, System.IO.SeekOrigin.Begin);
 
@@ -69,7 +69,7 @@ namespace Prisaza.Controls.Menues
 				reader2.Close();
 				textStream2.Close();
 
-				System.IO.Stream textStream3 = thisExe.GetManifestResourceStream(file3);
+				System.IO.Stream textStream3 = thisAssembly.GetManifestResourceStream(wmGlobalScriptResource);
 				StreamReader reader3 = new StreamReader(textStream3);
 				reader3.BaseStream.Seek(0, System.IO.SeekOrigin.Begin);
 
@@ -78,7 +78,7 @@ namespace Prisaza.Controls.Menues
 				reader3.Close();
 				textStream3.Close();
 
-				System.IO.Stream textStream4 = thisExe.GetManifestResourceStream(file4);
+				System.IO.Stream textStream4 = thisAssembly.GetManifestResourceStream(downlevelSharedResource);
 				StreamReader reader4 = new StreamReader(textStream4);
 				reader4.BaseStream.Seek(0, System.IO.SeekOrigin.Begin);
                 // Read the full text
