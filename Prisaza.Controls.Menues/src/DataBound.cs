@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Prisaza.Controls.Menues;
 
 namespace Prisaza.Controls.Menues
 {
@@ -180,8 +179,6 @@ namespace Prisaza.Controls.Menues
 				base.OnDataBinding(e) ;
 				this.Controls.Clear() ;
 
-				// vscheck is never read.
-				bool vscheck = this.HasChildViewState;
 				if ( !this.IsTrackingViewState )
 				{
 					this.TrackViewState();
@@ -242,8 +239,8 @@ namespace Prisaza.Controls.Menues
 
 				// Header and canvas are added as adjacent pairs; Render relies on this order to
 				// open a group div with a header and close it after the canvas.
-				this.Controls.Add((Control) headerContent);
-				this.Controls.Add((Control) canvasContent);
+				this.Controls.Add(headerContent);
+				this.Controls.Add(canvasContent);
 
 				HeaderTemplate.InstantiateIn(headerContent);
 				CanvasTemplate.InstantiateIn(canvasContent);
@@ -283,16 +280,6 @@ namespace Prisaza.Controls.Menues
 		protected override void Render(HtmlTextWriter output)
 		{
 			#region Render
-			// count and i are kept but nothing reads them.
-			int count = 0;
-			int i = 0;
-			//Count groupbranches
-			foreach(Control item in this.Controls)
-			{
-				if((item is HeaderTemplateContainer))
-					count++;
-			}
-
 			bool renderThisCanvas=false;
 
 			foreach(Control gc in this.Controls)
@@ -300,7 +287,6 @@ namespace Prisaza.Controls.Menues
 				#region render 1 groups content
 				if(gc is HeaderTemplateContainer)
 				{
-					i++;
 					renderThisCanvas=false;
 					
 					#region render GroupHeader
@@ -406,7 +392,7 @@ namespace Prisaza.Controls.Menues
 							output.WriteAttribute("bgcolor", ghs.BackgroundColor);
 						output.Write(HtmlTextWriter.TagRightChar);
 						output.WriteBeginTag("a");
-						output.WriteAttribute("href", "javascript:wm_3_SlideSubmit('wm_GH_" + ((HeaderTemplateContainer)gc).UniqueID + "')");
+						output.WriteAttribute("href", "javascript:wm_3_SlideSubmit('wm_GH_" + gc.UniqueID + "')");
 
 						output.Write(HtmlTextWriter.TagRightChar);
 
