@@ -195,8 +195,8 @@ namespace Prisaza.Controls.Menues
 		{							
 			DTE DTEObject = null;
 			UCOMIRunningObjectTable runningObjectTable;
-			uint fetched = GetRunningObjectTable(0,out runningObjectTable);
-			if (fetched == S_OK)
+			uint result = GetRunningObjectTable(0,out runningObjectTable);
+			if (result == S_OK)
 			{
 				UCOMIEnumMoniker enumMoniker;
 				runningObjectTable.EnumRunning(out enumMoniker);
@@ -212,7 +212,7 @@ namespace Prisaza.Controls.Menues
 
 					string name;
 					UCOMIBindCtx bindCtx;
-					fetched = CreateBindCtx(0, out bindCtx);
+					result = CreateBindCtx(0, out bindCtx);
 
 					//The current process ID
 					System.Diagnostics.Process CurrentProcess = System.Diagnostics.Process.GetCurrentProcess();
@@ -321,7 +321,7 @@ namespace Prisaza.Controls.Menues
 							tSel.MoveToLineAndOffset(Convert.ToInt32(startLine), Convert.ToInt32(startOffset) + "<body".Length, false);
 						}
 
-						EditPoint ep = (EditPoint)tSel.TopPoint.CreateEditPoint();
+						EditPoint ep = tSel.TopPoint.CreateEditPoint();
 						ep.Insert(namespaceRef);
 						break;
 					}
@@ -330,7 +330,7 @@ namespace Prisaza.Controls.Menues
 				{
 					// Line 1, offset 0 places the wrapper tag at the very start of the file.
 					tSel.MoveTo(1, 0, false);
-					EditPoint ep = (EditPoint)tSel.TopPoint.CreateEditPoint();
+					EditPoint ep = tSel.TopPoint.CreateEditPoint();
 					ep.Insert("<wm" + namespaceRef + ">" + "\r\n");
 				}
 
